@@ -269,22 +269,10 @@ public class Ball : MonoBehaviour {
                     }
                 //回顾游戏调位后的动作
                 } else {
-                    // In the replay branch, only the largest ball seen so far is kept; the others
-                    // are destroyed one by one as they retreat.
+                    // The end-of-game retreat: when the retreated ball reached the centre before
+                    // the ring settled, it is handled now, by the retreated ball itself.
                     if (GameController.Instance.adjustedBallNumer >= GameController.Instance.currentBallNumer - 1 && GameController.Instance.selectMoveEnd == true) {
-                        // If this ball is larger, the previous keeper is destroyed and this ball
-                        // takes its place.
-                        if (figureValue > GameController.Instance.latestBallComponent.figureValue) {
-                            Destroy(GameController.Instance.latestBall);
-                            GameController.Instance.latestBall = gameObject;
-                            GameController.Instance.latestBallComponent = this;
-                        } else {
-                            Destroy(gameObject);
-                        }
-                        // More balls remain, so the next retreat starts.
-                        if (GameController.Instance.currentBallNumer > 0) {
-                            GameController.Instance.AccountBallRetreat();
-                        }
+                        GameController.Instance.retreatBallComponent.AccountBallRetreatMoveEnd();
                     }
                 }
 

@@ -73,6 +73,7 @@ public class GameController : MonoBehaviour {
 	private AudioSource audioPlayer2;
     public GameObject latestBall;
 	public Ball latestBallComponent;
+	public Ball retreatBallComponent;
 	private Ball combineCentralBallComponent;
 	private Ball firstBallWillCombine;
 	private Ball secondBallWillCombine;
@@ -1442,6 +1443,7 @@ public class GameController : MonoBehaviour {
 	{
 		selectRemoveIndex = UnityEngine.Random.Range (0, currentBallNumer);
 		ballArray[selectRemoveIndex].retreatMoving = true;
+		retreatBallComponent = ballArray[selectRemoveIndex];
 		selectMoveEnd = false;
 		iTween.MoveTo(ballArray[selectRemoveIndex].gameObject,iTween.Hash("easetype", iTween.EaseType.linear, "time", 0.2f,"position",Vector3.zero,
 			"oncomplete","AccountBallRetreatMoveEnd"));
