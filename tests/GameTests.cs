@@ -4,7 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GameTests : Play
+// Saved games written by hand and reads of the ring, for the game scene's tests.
+public abstract class GamePlay : Play
 {
 	// A saved game as AutoSave writes it: ring values ("+", "-", "T", "E" for pieces), then the centre.
 	protected static string[] SavedGame (string centre, params string[] ring)
@@ -30,7 +31,7 @@ public class GameTests : Play
 			.Select (b => b.BallTypeState == 0 ? b.FigureValue.ToString () : "+-TE" [b.PropertyIndex].ToString ()));
 	}
 
-	protected static int Count (string text) => Screen.Split (text).Length - 1;
+	protected static int Count (string name) => Screen.Split ('\n').Count (line => line.StartsWith (name));
 
 	// The point of the gap after ball i on a resumed ring of n balls.
 	protected static string Gap (int i, int n)
@@ -39,6 +40,10 @@ public class GameTests : Play
 		return FormattableString.Invariant ($"{2.9f * Mathf.Cos (angle)} {2.9f * Mathf.Sin (angle)}");
 	}
 
+}
+
+public class GameTests : GamePlay
+{
 	[Fact]
 	public void NewGameFliesSixBallsOfOneToThreeAndExplodesTheThrees ()
 	{

@@ -34,6 +34,15 @@ public abstract class Play : IDisposable
 
 	protected static string Screen => Engine.Show ();
 
+	// Lets the game run until the screen shows the text, for at most ten seconds.
+	protected static void WaitFor (string text)
+	{
+		for (int i = 0; i < 600 && !Screen.Contains (text); i++) {
+			Engine.Frame ();
+		}
+		Assert.Contains (text, Screen);
+	}
+
 	protected string Saved (string key) => PlayerPrefs.GetInt (key, -1).ToString ();
 
 	public void Dispose ()

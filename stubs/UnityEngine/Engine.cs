@@ -169,9 +169,9 @@ namespace UnityEngine
 			foreach (GameObject go in objects.Where (g => g.Live && g.activeInHierarchy)) {
 				List<string> parts = go.components.Select (c => c.Describe ()).Where (d => d != null).ToList ();
 				if (parts.Count > 0) {
-					Vector3 p = go.transform.position + Vector3.zero;
+					Vector3 p = go.transform.position;
 					string rotation = go.transform.eulerAngles.z != 0 ? string.Format (CultureInfo.InvariantCulture, " rot {0:0.#}", go.transform.eulerAngles.z) : "";
-					lines.Add (string.Format (CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}){3} {4}", go.name, p.x, p.y, rotation, string.Join (" ", parts)));
+					lines.Add (string.Format (CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}){3} {4}", go.name, Math.Round (p.x, 2) + 0.0, Math.Round (p.y, 2) + 0.0, rotation, string.Join (" ", parts)));
 				}
 			}
 			return string.Join (Environment.NewLine, lines);
