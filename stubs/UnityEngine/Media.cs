@@ -34,7 +34,7 @@ namespace UnityEngine
 	{
 		/// <summary>The clip Play starts, set as the inspector would.</summary>
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
+		private bool isPlaying;
 
 		public void PlayOneShot (AudioClip clip)
 		{
