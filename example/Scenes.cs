@@ -89,11 +89,7 @@ public static class Scenes
 		controller.enterButton.SetActive (false);
 		controller.tutorialLevelText = Text ("TutorialLevelText", 0, 5);
 		controller.tutorialInformationText = Text ("TutorialInformationText", 0, 4.2f);
-		controller.indicateCircleImage = Image (Obj ("IndicateCircleImage", 0, 0)).GetComponent<Image> ();
-		controller.outlineGreyCircle = Add<SpriteRenderer> (Obj ("OutlineGreyCircle", 0, 0));
-		GameObject pointer = Obj ("TutorialIndicatePointer", 0, 0);
-		controller.indicateSpriteRenderer = Add<SpriteRenderer> (pointer);
-		Add<TutorialIndicatePointer> (pointer);
+		(controller.indicateCircleImage, controller.outlineGreyCircle, controller.indicateSpriteRenderer) = Indicators<TutorialIndicatePointer> ();
 		controller.ballColor = BallColors ();
 		controller.tutorialInitBallNumber = new int[] { 5, 5, 8, 8, 5, 17 };
 		controller.tutorialInitMaxValue = new int[] { 2, 4, 3, 5, 4, 6 };
@@ -119,11 +115,7 @@ public static class Scenes
 		controller.sealExplosionPrefab = Explosion ("SealExplosion");
 		controller.scoreText = Text ("ScoreText", 0, 5);
 		controller.scoreText.text = "0";
-		controller.indicateCircleImage = Image (Obj ("IndicateCircleImage", 0, 0)).GetComponent<Image> ();
-		controller.outlineGreyCircle = Add<SpriteRenderer> (Obj ("OutlineGreyCircle", 0, 0));
-		GameObject pointer = Obj ("IndicatePointer", 0, 0);
-		controller.indicatePointer = Add<SpriteRenderer> (pointer);
-		Add<IndicatePointer> (pointer);
+		(controller.indicateCircleImage, controller.outlineGreyCircle, controller.indicatePointer) = Indicators<IndicatePointer> ();
 		controller.ballColor = BallColors ();
 		GameObject warning = Image (Obj ("WarningImage", 0, 0));
 		Add<AudioSource> (warning).clip = MyClass.AudioClipResources [11];
@@ -169,6 +161,17 @@ public static class Scenes
 		controller.rewardMenuImage2 = menu2;
 		menu1.SetActive (false);
 		menu2.SetActive (false);
+	}
+
+	// The indicator arc, the grey outline and the pointer, named after its script.
+	static (Image, SpriteRenderer, SpriteRenderer) Indicators<T> () where T : MonoBehaviour, new()
+	{
+		Image circle = Image (Obj ("IndicateCircleImage", 0, 0)).GetComponent<Image> ();
+		SpriteRenderer outline = Add<SpriteRenderer> (Obj ("OutlineGreyCircle", 0, 0));
+		GameObject pointer = Obj (typeof(T).Name, 0, 0);
+		SpriteRenderer renderer = Add<SpriteRenderer> (pointer);
+		Add<T> (pointer);
+		return (circle, outline, renderer);
 	}
 
 	static GameObject Ball (string name)

@@ -48,7 +48,6 @@ public class iTween : MonoBehaviour
 		transform.position = from + (to - from) * t;
 		if (t >= 1f) {
 			Destroy (this);
-			enabled = false;
 			if (oncomplete != null) {
 				gameObject.SendMessage (oncomplete);
 			}

@@ -243,14 +243,10 @@ namespace UnityEngine
 			if (go.destroyed) {
 				return;
 			}
-			if (go.Live && go.activeInHierarchy) {
-				go.ForEach (g => {
-					if (g.activeInHierarchy) {
-						g.components.ForEach (Sleep);
-					}
-				});
-			}
 			go.ForEach (g => {
+				if (g.activeInHierarchy) {
+					g.components.ForEach (Sleep);
+				}
 				g.destroyed = true;
 				g.components.ForEach (c => c.destroyed = true);
 				objects.Remove (g);
