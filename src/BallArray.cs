@@ -67,9 +67,9 @@ public class BallArray : CollectionBase
     public Ball this[int index] {
 
         get {
-            // Indices wrap around the ring: with 5 items, -1 reads item 4 and 6 reads item 1. If
-            // the list is empty this loop never ends.
-            while (index < 0 || index >= List.Count) {
+            // Indices wrap around the ring: with 5 items, -1 reads item 4 and 6 reads item 1. An
+            // empty list skips the loop, and reading it fails.
+            while (List.Count > 0 && (index < 0 || index >= List.Count)) {
                 if (index < 0) {
                     index += List.Count;
                 } else if (index >= List.Count) {
@@ -82,7 +82,7 @@ public class BallArray : CollectionBase
         set {
             // Uses the same wrapping as get, so neighbour lookups like i+1 and i-1 work at both
             // ends of the ring.
-            while (index < 0 || index >= List.Count) {
+            while (List.Count > 0 && (index < 0 || index >= List.Count)) {
                 if (index < 0) {
                     index += List.Count;
                 } else if (index >= List.Count) {

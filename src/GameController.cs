@@ -988,6 +988,9 @@ public class GameController : MonoBehaviour {
 					latestBallComponent.BallTypeState = 0;
 					latestBallComponent.FigureValue = CalculateCentralBallValue();
 					latestBallComponent.GetComponent<SpriteRenderer>().sprite = MyClass.BallSpriteResources[latestBallComponent.FigureValue];
+					indicateCircleImage.color = ballColor[latestBallComponent.FigureValue];
+					outlineGreyCircle.color = ballColorSemitransparent [latestBallComponent.FigureValue];
+					indicatePointer.color = ballColorSemitransparent [latestBallComponent.FigureValue];
 				}
 				indicateCircleImage.transform.eulerAngles=Vector3.zero;
 				indicateCircleImage.fillAmount=0.0f;

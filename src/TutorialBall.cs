@@ -370,9 +370,9 @@ public class TutorialBallArray: System.Collections.CollectionBase {
     public TutorialBall this[int index]
     {
         get {
-            // Wraps out-of-range indexes, e.g. -1 on 4 balls gives 3; on an empty list this loop
-            // never ends.
-            while (index < 0 || index >= this.List.Count) {
+            // Wraps out-of-range indexes, e.g. -1 on 4 balls gives 3; an empty list skips the loop,
+            // and reading it fails.
+            while (this.List.Count > 0 && (index < 0 || index >= this.List.Count)) {
                 if (index < 0) {
                     index = index + this.List.Count;
                 }
@@ -383,7 +383,7 @@ public class TutorialBallArray: System.Collections.CollectionBase {
             return this.List[index] as TutorialBall;
         }
         set {
-            while (index < 0 || index >= this.List.Count) {
+            while (this.List.Count > 0 && (index < 0 || index >= this.List.Count)) {
                 if (index < 0) {
                     index = index + this.List.Count;
                 }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 public class RingTests
@@ -52,6 +54,21 @@ public class RingTests
 		ring.Remove (balls [5]);
 		Assert.Same (balls [6], ring [-1]);
 		Assert.Same (balls [3], ring [-3]);
+	}
+
+	[Fact]
+	public void EmptyRingsFailToReadOrWriteInsteadOfHanging ()
+	{
+		Action[] reads = {
+			() => _ = new BallArray () [-1],
+			() => new BallArray () [1] = new Ball (),
+			() => _ = new TutorialBallArray () [1],
+			() => new TutorialBallArray () [-1] = new TutorialBall (),
+		};
+		foreach (Action read in reads) {
+			Task failed = Task.Run (() => Assert.Throws<ArgumentOutOfRangeException> (read));
+			Assert.True (failed.Wait (TimeSpan.FromSeconds (5)));
+		}
 	}
 
 	[Fact]
