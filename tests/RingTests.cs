@@ -59,14 +59,14 @@ public class RingTests
 	[Fact]
 	public void EmptyRingsFailToReadOrWriteInsteadOfHanging ()
 	{
-		Action[] reads = {
+		Action[] accesses = {
 			() => _ = new BallArray () [-1],
 			() => new BallArray () [1] = new Ball (),
 			() => _ = new TutorialBallArray () [1],
 			() => new TutorialBallArray () [-1] = new TutorialBall (),
 		};
-		foreach (Action read in reads) {
-			Task failed = Task.Run (() => Assert.Throws<ArgumentOutOfRangeException> (read));
+		foreach (Action access in accesses) {
+			Task failed = Task.Run (() => Assert.Throws<ArgumentOutOfRangeException> (access));
 			Assert.True (failed.Wait (TimeSpan.FromSeconds (5)));
 		}
 	}
