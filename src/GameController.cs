@@ -134,9 +134,9 @@ public class GameController : MonoBehaviour {
 		// Each unlocked reward adds to the score multiplier. Rewards 1 and 5 together give 2.0.
 		scoreRate = 1.0f + 0.2f * MyClass.rewardUnlockState[1] + 0.8f * MyClass.rewardUnlockState[5];
 
-		stepFromLastProperty = new int[4];
-		stepToNextProperty = new int[4];
-		propertyRefreshConflict = new bool[4];
+		stepFromLastProperty = new int[MyClass.propertyTypeNumber];
+		stepToNextProperty = new int[MyClass.propertyTypeNumber];
+		propertyRefreshConflict = new bool[MyClass.propertyTypeNumber];
 		lowerRandomStep = new int[]{1, 9, 25, 35};
 		upperRandomStep = new int[] {5, 16, 31, 41};
 		// Random.Range with ints excludes its upper bound, so reward 4 narrows the plus interval
