@@ -27,7 +27,7 @@ public class UIController : MonoBehaviour {
         // load sound
         int soundEnableInt = PlayerPrefs.GetInt("soundEnable", 1);
         // Any saved value other than 1 turns sound off, so sound stays on unless turned off.
-        MyClass.soundEnable = soundEnableInt != 1 ? false : true;
+        MyClass.soundEnable = soundEnableInt == 1;
     }
 
     void Start() {
