@@ -878,7 +878,7 @@ public class TutorialController : MonoBehaviour
 		int memorableNumber = 0;
 		int memorableIndex = 0;
 		
-		float candidateAngle = 0;
+		float gapAngle = 0;
 		float memorableAngle = 0;
 		
 		if (currentBallNumer >= 2)
@@ -886,11 +886,11 @@ public class TutorialController : MonoBehaviour
 			for (temp1=0; temp1<currentBallNumer; temp1++)
 			{
 				maxNumber = 0;
-				candidateAngle = tutorialBallArray[temp1].BallAngleOffset+180f/currentBallNumer;
+				gapAngle = tutorialBallArray[temp1].BallAngleOffset+180f/currentBallNumer;
 				
-				if (candidateAngle >= 360)
+				if (gapAngle >= 360)
 				{
-					candidateAngle -= 360;
+					gapAngle -= 360;
 				}
 				
 				// Walks outward from the gap between temp1 and temp1+1, pairing balls at equal
@@ -912,7 +912,7 @@ public class TutorialController : MonoBehaviour
 						if (maxNumber >= memorableNumber)
 						{
 							memorableNumber = maxNumber;
-							memorableAngle = candidateAngle;
+							memorableAngle = gapAngle;
 						}
 						
 						break;
@@ -924,7 +924,7 @@ public class TutorialController : MonoBehaviour
 				if (temp2 == currentBallNumer/2 && maxNumber >= memorableNumber)
 				{
 					memorableNumber = maxNumber;
-					memorableAngle = candidateAngle;
+					memorableAngle = gapAngle;
 				}
 			}
 			
