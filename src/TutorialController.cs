@@ -787,7 +787,7 @@ public class TutorialController : MonoBehaviour
 				// centred on the energy ball; when it uses all of them the circle is filled.
 				if (totalCombineLayerByContinous*2+1 < currentBallNumer)
 				{
-					indicateCircleImage.fillAmount = (float)(totalCombineLayerByContinous*2)/(float)currentBallNumer;
+					indicateCircleImage.fillAmount = (float)(totalCombineLayerByContinous*2)/currentBallNumer;
 					indicateCircleImage.transform.eulerAngles = 
 						Vector3.forward*(tutorialBallArray[continousPropertyBallIndex].BallAngleOffset - 180*indicateCircleImage.fillAmount);
 				}
@@ -938,7 +938,7 @@ public class TutorialController : MonoBehaviour
 					// Fill covers the matched span as a fraction of the circle, rotated back by
 					// half of it so the arc is centred on the winning gap. Example: 4 matched of 8
 					// balls gives fill 3/8, rotated 67.5 degrees back.
-					indicateCircleImage.fillAmount = (float)(memorableNumber-1)/(float)currentBallNumer;
+					indicateCircleImage.fillAmount = (float)(memorableNumber-1)/currentBallNumer;
 					indicateCircleImage.transform.eulerAngles = Vector3.forward*(memorableAngle                   - 180f*indicateCircleImage.fillAmount);
 				}
 				
